@@ -104,10 +104,9 @@ namespace ArtificialLife
         private unsafe void DoDraw()
         {
             Rectangle rect = new Rectangle(0, 0, memBitmap.Width, memBitmap.Height);
-            System.Drawing.Imaging.BitmapData bmpData = memBitmap.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+            BitmapData bmpData = memBitmap.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
             int stride = bmpData.Stride, offset;
-            IntPtr scan0 = bmpData.Scan0;
-            byte* p = (byte*)(void*)scan0;
+            byte* p = (byte*)bmpData.Scan0;
             // Padding bytes at the end of each row, since Stride is rounded up beyond Width * 3.
             offset = stride - memBitmap.Width * 3;
             for (int y2 = 0; y2 < memBitmap.Height; y2++)
