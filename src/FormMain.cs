@@ -109,14 +109,14 @@ namespace ArtificialLife
             byte* p = (byte*)bmpData.Scan0;
             // Padding bytes at the end of each row, since Stride is rounded up beyond Width * 3.
             offset = stride - memBitmap.Width * 3;
-            for (int y2 = 0; y2 < memBitmap.Height; y2++)
+            for (int y = 0; y < memBitmap.Height; y++)
             {
-                for (int x2 = 0; x2 < memBitmap.Width; x2++)
+                for (int x = 0; x < memBitmap.Width; x++)
                 {
-                    *(p + 2) = *(p + 1) = *p = (byte)Math.Max(Math.Min(CellCounts[x2, y2] * 30, 255), 0);
+                    *(p + 2) = *(p + 1) = *p = (byte)Math.Max(Math.Min(CellCounts[x, y] * 30, 255), 0);
                     // Format24bppRgb stores bytes as blue, green, red, so live cells get full
                     // blue.
-                    if (Cells[x2, y2] == 1) *p = 255;
+                    if (Cells[x, y] == 1) *p = 255;
                     p += 3;
                 }
                 p += offset;
